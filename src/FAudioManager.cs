@@ -128,8 +128,7 @@ public class FAudioManager : MonoBehaviour
        
         audio_mixer.SetFloat("Volume", volume);
 
-        // elapsed_time is never reset, so a later fade jumps straight to its end unless it is
-        // reset first.
+        // elapsed_time is reset when each fade starts, so every fade counts from zero.
         if (elapsed_time >= move_time)
         {
             audio_state = AudioState.NORMAL;
@@ -157,10 +156,12 @@ public class FAudioManager : MonoBehaviour
 
     public void StartFadeIn()
     {
+        elapsed_time = 0.0f;
         audio_state = AudioState.FADE_IN;
     }
     public void StartFadeOut()
     {
+        elapsed_time = 0.0f;
         audio_state = AudioState.FADE_OUT;
     }
 }

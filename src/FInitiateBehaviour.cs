@@ -98,6 +98,10 @@ public class FInitiateBehaviour : MonoBehaviour
         {
             PlayerEntersLine();
         }
+        else if (current_state == MYSTATE.DEFAULT)
+        {
+            MoveOnSpawn();
+        }
 	}
 	
 	// Update is called once per frame

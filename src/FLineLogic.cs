@@ -136,6 +136,10 @@ public class FLineLogic : MonoBehaviour
         if(initialized)
         {
             TimeMovement();       
+            if (!stop_spawn)
+            {
+                TimeSpawn();
+            }
         }
 
     }
@@ -151,6 +155,17 @@ public class FLineLogic : MonoBehaviour
             RemoveFirstInLine();
             MoveInitiatesInLine();
             current_time_passed = 0;
+        }
+    }
+
+    private void TimeSpawn()
+    {
+        curren_time_spawn += Time.deltaTime;
+
+        if (curren_time_spawn > max_time_between_spawn)
+        {
+            CreateNewInitiate();
+            curren_time_spawn = 0;
         }
     }
 

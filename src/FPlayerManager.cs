@@ -13,7 +13,7 @@ public class FPlayerManager : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-	
+		Singleton.Instance.InputManager.EnqueReceiver(gameObject);
 	}
 	// Update is called once per frame
 	void Update () 

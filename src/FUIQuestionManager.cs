@@ -57,7 +57,7 @@ public class FUIQuestionManager : MonoBehaviour {
 		// Needs no more than three answers; a fourth would go past the end of list_answers.
 		for(int i = 0; i < _list_answers.Count; i++)
 		{
-			if(Singleton.Instance.InputManager.actual_type == FInput.InputType.KEYBOARD)
+			if(Singleton.Instance.InputManager.actual_type == InputManager.INPUT_TYPE.MOUSE)
 			{
 				string num = (i+1).ToString() + ". ";
 				list_answers[i].GetComponentInChildren<Text>().text = num + _list_answers[i].text_answer;
