@@ -8,7 +8,16 @@ using Xunit;
 /// </summary>
 public static class Play
 {
-	// The intro hands over control about 21 s in; Alpha0 skips it at once.
+	// Plays the whole intro until it hands over control, the player at z=8.
+	public static GameScene Intro(GameScene _scene)
+	{
+		Engine.Step();
+		Assert.True(Until(() => Singleton.Instance.Movement.actual_state == FPlayerMovement.State.NORMAL, 25f));
+		return _scene;
+	}
+
+	// Alpha0 hands over control at once, the player at z=0; the splash still starts the intro walk
+	// about 9 s in, which pulls him back, so longer walks play the intro instead.
 	public static GameScene SkipIntro()
 	{
 		GameScene t_scene = GameScene.Build();
