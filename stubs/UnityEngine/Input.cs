@@ -56,8 +56,7 @@ namespace UnityEngine
 	{
 		public static CursorLockMode lockState;
 		public static bool visible = true;
-		public static Texture2D cursor_texture;
-		public static void SetCursor(Texture2D _texture, Vector2 _hotspot, CursorMode _mode) { cursor_texture = _texture; }
+		public static void SetCursor(Texture2D _texture, Vector2 _hotspot, CursorMode _mode) {}
 	}
 
 	public static class Screen

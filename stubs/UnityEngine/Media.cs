@@ -58,7 +58,6 @@ namespace UnityEngine
 	public class Animation : Behaviour
 	{
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-		string playing_clip;
 		public AnimationState this[string _name]
 		{
 			get
@@ -67,8 +66,7 @@ namespace UnityEngine
 				return states[_name];
 			}
 		}
-		public void CrossFade(string _name) { playing_clip = _name; }
-		public bool IsPlaying(string _name) { return playing_clip == _name; }
+		public void CrossFade(string _name) {}
 	}
 
 	public class AudioClip : Object

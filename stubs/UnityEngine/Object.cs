@@ -158,8 +158,6 @@ namespace UnityEngine
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
-		public void SendMessage(string _method) { owner.SendMessage(_method); }
-		public void SendMessage(string _method, SendMessageOptions _options) { owner.SendMessage(_method, _options); }
 	}
 
 	public class Behaviour : Component
