@@ -269,7 +269,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo t_field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (t_field.IsInitOnly || (t_field.Attributes & FieldAttributes.NotSerialized) != 0) continue;
+					if (t_field.IsInitOnly) continue;
 					if (!t_field.IsPublic && t_field.GetCustomAttribute<SerializeField>() == null) continue;
 					if (typeof(Delegate).IsAssignableFrom(t_field.FieldType)) continue;
 					t_field.SetValue(_to, Remap(t_field.GetValue(_from), _map));
