@@ -29,8 +29,6 @@ namespace UnityEngine
 		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 		const double epsilon = 1e-6;
 
-		public static bool IsPlaying { get { return playing; } }
-
 		public static void Reset()
 		{
 			objects.Clear();
