@@ -65,6 +65,9 @@ public class FCreditsManager : MonoBehaviour {
 
 	public void StartFadeIn()
 	{
+		// A later roll scrolls again from the start.
+		elapsed_time = 0;
+		rect_transform.anchoredPosition = init_pos;
 		alpha_tweens_credits.AlphaToTarget(1,3,0);
 		alpha_tweens_credits.SetCallbackOnFinished(LogoShowing);
 	}

@@ -39,15 +39,6 @@ public class FGameManager : MonoBehaviour {
         Cursor.visible = false;
     }
 
-	void FixedUpdate()
-	{
-
-        if (Input.GetKeyUp(KeyCode.Alpha6))
-        {
-            ResetGame();
-        }
-	}
-
     public void ShowCredits()
     {
         credits_manager.StartFadeIn();
@@ -147,6 +138,11 @@ public class FGameManager : MonoBehaviour {
 			initialized = true;
 		}
 
+        // Read each frame, as a key release lasts one frame, not one physics step.
+        if (Input.GetKeyUp(KeyCode.Alpha6))
+        {
+            ResetGame();
+        }
 	}
 
 	// Guess? ;)

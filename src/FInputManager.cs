@@ -173,6 +173,7 @@ public class InputManager : MonoBehaviour
 		{
 		    AxisInput t_axis = new AxisInput();
 		    t_axis.SetInput(list_axis[i],high_value,low_value);
+		    t_axis.single_pressed = single_press;
 	        list_axis_input.Add(t_axis);
 		}
 	}

@@ -54,8 +54,7 @@ public class FJudgeManager : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
     {
-        // Keys only work while a collider is inside the trigger. Any collider counts, not just the
-        // player.
+        // Keys only work while the player is inside the trigger.
         if (player_entered)
         {
             if (Input.GetKeyDown(KeyCode.F1))
@@ -92,18 +91,20 @@ public class FJudgeManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Every entering collider sets the flag and every exiting one clears it, so overlapping
-    /// colliders can clear it early.
+    /// Only the player's own collider sets and clears the flag, so other colliders leave it as it
+    /// is.
     /// </summary>
     void OnTriggerEnter(Collider other)
     {
         Debug.Log("Entra player");
-        player_entered = true;
+        if (other.tag == "Player")
+            player_entered = true;
     }
 
     void OnTriggerExit(Collider other)
     {
         Debug.Log("Sale player");
-        player_entered = false;
+        if (other.tag == "Player")
+            player_entered = false;
     }
 }

@@ -209,9 +209,9 @@ public class FLineLogic : MonoBehaviour
 
     private int SelectSideSpawn()
     {
-        // The int overload of Random.Range excludes its max, so the last side position is never
+        // The int overload of Random.Range excludes its max, so every side position can be
         // picked; with one side position this always returns 0.
-        return Random.Range(0, side_positions.Count - 1);
+        return Random.Range(0, side_positions.Count);
     }
 
     public void CreateNewInitiate()

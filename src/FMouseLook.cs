@@ -87,8 +87,7 @@ public class FMouseLook : MonoBehaviour {
 			}
 			else
 			{
-				rotation_Y += Input.GetAxis ("Mouse Y") * sensitivity_Y;
-				rotation_Y*=Time.deltaTime;
+				rotation_Y += Input.GetAxis ("Mouse Y") * sensitivity_Y * Time.deltaTime;
 				rotation_Y = Mathf.Clamp(rotation_Y, minimum_Y,maximum_Y);
 				transform.localEulerAngles = new Vector3(-rotation_Y,transform.localEulerAngles.y,0);
 			}

@@ -167,6 +167,8 @@ public class FPlayerMovement : MonoBehaviour {
 
 			break;
 		case State.NORMAL:
+			// BLOCKED and INLINE freeze HeadBob, so walking again lets it play.
+			bob.GetComponent<Animation>()["HeadBob"].speed = 1.0f;
 
 			// Leaving the line removes the helpers that INLINE adds, so entering INLINE again does
 			// not stack duplicates.

@@ -95,6 +95,8 @@ public class FQuestionManager : MonoBehaviour {
             // The final answers are stored but not shown here; ShowFinalAnswer displays them later
             // with the same list.
             list_answers = Singleton.Instance.FinalJudge.ListAnswerFinal;
+            // Not active yet: ShowFinalAnswer sets it once the answers are shown.
+            return;
         }
 
         active = true;

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Turns a bone toward target_bone after animation has run, only while the look direction stays
-/// within constraint_angle of the rest pose.
+/// Turns a bone toward target_bone after animation has run, only while it has to rotate and the
+/// look direction stays within constraint_angle of the rest pose.
 /// </summary>
 public class SBoneModifier : MonoBehaviour{
 
@@ -50,7 +50,7 @@ public class SBoneModifier : MonoBehaviour{
 		
 		transform.rotation = previous_rotation;
 		
-		if(debug_angle < constraint_angle)
+		if(has_to_rotate && debug_angle < constraint_angle)
 		{
 			// Cuaternion Slerp y Lerp para mezclarlos
 			transform.rotation = Quaternion.Lerp( transform.rotation, Quaternion.LookRotation(target_bone.transform.position - transform.position),speed_rotation * Time.deltaTime);

@@ -39,7 +39,10 @@ public class IntroInputTests
 		Assert.True(Play.Until(() => t_mask.triggers.Contains("PutOn"), 9f));
 		Assert.Equal(8f, t_scene.player.transform.position.z, 2);
 		Assert.Equal(FPlayerMovement.State.BLOCKED, Singleton.Instance.Movement.actual_state);
+		AnimationState t_bob = Singleton.Instance.Movement.bob.GetComponent<Animation>()["HeadBob"];
+		Assert.Equal(0f, t_bob.speed);
 		Assert.True(Play.Until(() => Singleton.Instance.Movement.actual_state == FPlayerMovement.State.NORMAL, 4.5f));
+		Assert.Equal(1f, t_bob.speed);
 		Assert.Equal(FMouseLook.State.NORMAL, Singleton.Instance.PlayerLook.actual_state);
 		Assert.Equal(8f, t_scene.player.transform.position.z, 2);
 	}

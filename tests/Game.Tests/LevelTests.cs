@@ -119,6 +119,16 @@ public class LevelTests
 		Assert.Equal(4, t_questions.index_question);
 		Assert.False(t_scene.judges[3].can_interact);
 		Assert.True(t_scene.doors[4].can_interact);
+
+		// A judge met after the fourth answer hands over to the final judge, whose answers count
+		// only once they are shown.
+		t_scene.judges[3].can_interact = true;
+		t_scene.judges[3].OnEnterRange();
+		Play.Button("LeftAnswer");
+		Assert.Equal(string.Empty, t_questions.final_answer);
+		Assert.True(Play.Until(() => t_questions.active, 15f));
+		Play.Button("LeftAnswer");
+		Assert.Equal("Punishment.", t_questions.final_answer);
 	}
 
 	[Fact]
@@ -206,7 +216,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void HeadDoesNotTurnTowardATargetBeyondItsAngle()
+	public void HeadTurnsOnlyWithinItsAngleAndWhileItHasTo()
 	{
 		// The judge stops turning to the player, who starts behind him.
 		GameScene t_scene = GameScene.Build();
@@ -218,6 +228,19 @@ public class LevelTests
 
 		Play.WalkTo(t_scene, 26f);
 		Engine.Play(2f);
+		Assert.True(Vector3.Angle(t_head.forward, t_scene.player.transform.position - t_head.position) < 2f);
+
+		// Stopped, it holds its rotation while the player steps aside; told to follow, it turns.
+		SBoneModifier t_bone = t_head.GetComponent<SBoneModifier>();
+		t_bone.StopRotating();
+		Quaternion t_held = t_head.rotation;
+		Input.SetAxis("Horizontal", -1f);
+		Engine.Play(1.5f);
+		Input.SetAxis("Horizontal", 0f);
+		Engine.Play(2f);
+		Assert.Equal(0f, Quaternion.Angle(t_held, t_head.rotation));
+		t_bone.FollowTarget(t_scene.player.transform, 1f);
+		Engine.Play(3f);
 		Assert.True(Vector3.Angle(t_head.forward, t_scene.player.transform.position - t_head.position) < 2f);
 	}
 }

@@ -121,6 +121,14 @@ public class LineEndingTests
 		Assert.Equal(0, t_questions.index_question);
 		Assert.All(t_scene.doors, d => Assert.True(d.closed));
 		Assert.False(t_scene.doors[4].can_interact);
+
+		// A second roll scrolls again from the start, for its whole time.
+		Singleton.Instance.GameManager.ShowCredits();
+		Engine.Step();
+		Assert.Equal(0f, t_scene.credits.rect_transform.anchoredPosition.y);
+		Assert.True(Play.Until(() => t_scene.credits.credits_state == FCreditsManager.CreditsState.MOVING_DOWN, 5f));
+		Engine.Play(1f);
+		Assert.Equal(FCreditsManager.CreditsState.MOVING_DOWN, t_scene.credits.credits_state);
 	}
 
 	// Job 10: Alpha6 plays the restart sentences, then the white fade covers the reset.
