@@ -106,8 +106,8 @@ public class FGameManager : MonoBehaviour {
         {
             list_interactives[i].Reset();
         }
-        (Singleton.Instance.PlayerManager).transform.position = initial_pos.position;
-        (Singleton.Instance.PlayerManager).transform.rotation = initial_rot;
+        Singleton.Instance.PlayerManager.transform.position = initial_pos.position;
+        Singleton.Instance.PlayerManager.transform.rotation = initial_rot;
 
         Singleton.Instance.QuestionManager.Reset();
         // Run before the state change to NORMAL, so the player starts movement from a freshly

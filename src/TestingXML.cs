@@ -52,7 +52,7 @@ public class TestingXML : MonoBehaviour
 
         for (int i = 0; i < list_questions.SelectNodes("Pregunta").Count; i++)
         {
-            list_questions_texts.Add((list_questions.SelectNodes("Pregunta")[i].Attributes["text"].Value));
+            list_questions_texts.Add(list_questions.SelectNodes("Pregunta")[i].Attributes["text"].Value);
         }
         XmlNode list_answers_regret = xml_text.SelectSingleNode("main").SelectSingleNode("ListaRespuestasArrepentirse");
         List<FAnswer> list_answers_regret_load = new List<FAnswer>();
@@ -99,7 +99,7 @@ public class TestingXML : MonoBehaviour
 
         for (int i = 0; i < list_dialog_judge.SelectNodes("FraseDialogoFinal").Count; i++)
         {
-            list_dialog_judge_text.Add((list_dialog_judge.SelectNodes("FraseDialogoFinal")[i].Attributes["text"].Value));
+            list_dialog_judge_text.Add(list_dialog_judge.SelectNodes("FraseDialogoFinal")[i].Attributes["text"].Value);
         }
 
         XmlNode list_dialog_chair = xml_text.SelectSingleNode("main").SelectSingleNode("DialogoFinalInicio");
@@ -107,7 +107,7 @@ public class TestingXML : MonoBehaviour
 
         for (int i = 0; i < list_dialog_chair.SelectNodes("Frase").Count; i++)
         {
-            list_dialog_chair_text.Add((list_dialog_chair.SelectNodes("Frase")[i].Attributes["text"].Value));
+            list_dialog_chair_text.Add(list_dialog_chair.SelectNodes("Frase")[i].Attributes["text"].Value);
         }
 
 
@@ -117,7 +117,7 @@ public class TestingXML : MonoBehaviour
         // Same element name as the opening dialogue lines, kept apart only by the parent section.
         for (int i = 0; i < dialog_restart.SelectNodes("Frase").Count; i++)
         {
-            list_dialog_restart_text.Add((dialog_restart.SelectNodes("Frase")[i].Attributes["text"].Value));
+            list_dialog_restart_text.Add(dialog_restart.SelectNodes("Frase")[i].Attributes["text"].Value);
         }
 
         // The same list object goes to both members, so changes made through one show in the
