@@ -96,8 +96,6 @@ public class FInitiateMovement : MonoBehaviour
 
     private void RotateMe(Vector3 _v)
     {
-        float angle = Vector3.Angle(transform.forward, _v - transform.position);
-        
         Quaternion rotation = Quaternion.LookRotation(_v - transform.position, Vector3.up);
 
         Vector3 euler = rotation.eulerAngles;

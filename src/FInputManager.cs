@@ -207,8 +207,7 @@ public class InputManager : MonoBehaviour
 	// from stack, and the next last object will receive the inputs.
 	public void DequeReceiver()
 	{
-		// Peek and Pop throw on an empty stack, so every dequeue must match an earlier enqueue.
-		GameObject t_go = input_receivers.Peek() as GameObject;
+		// Pop throws on an empty stack, so every dequeue must match an earlier enqueue.
         input_receivers.Pop();
        
         // With no receiver left, name_focused keeps the name of the removed object.
@@ -249,8 +248,7 @@ public class InputManager : MonoBehaviour
 
 	public GameObject GetGOFocused()
 	{
-		GameObject t_go =input_receivers.Peek() as GameObject;
-		return t_go;
+		return input_receivers.Peek() as GameObject;
 	}
 
 	// Send it to the parent of a specific receiver.

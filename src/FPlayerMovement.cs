@@ -214,8 +214,7 @@ public class FPlayerMovement : MonoBehaviour {
 	public float GetNormalizedSensitivity()
 	{
 		// Inverse of the setter, so the result lies in 0.05..1.
-		float _normalized_value = sensitivity / 200;
-		return _normalized_value;
+		return sensitivity / 200;
 	}
 
 	#endregion

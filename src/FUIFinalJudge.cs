@@ -100,8 +100,6 @@ public class FUIFinalJudge : MonoBehaviour {
 	float LengthToSeconds(string _str)
 	{
 		// 0.75 s plus one second per 18.5 characters. Example: 37 characters gives 2.75 s.
-		float time_seconds = 0.75f + (_str.Length / 18.5f);
-
-		return time_seconds;
+		return 0.75f + (_str.Length / 18.5f);
 	}
 }
