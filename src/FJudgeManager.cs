@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Plays or stops the judge's voice and talking animation. F1 and F2 control it while something is
+/// Plays or stops the judge's voice and talking animation. F1 and F2 control it while the player is
 /// inside its trigger.
 /// </summary>
 public class FJudgeManager : MonoBehaviour
